@@ -267,6 +267,7 @@ public class GameManager : MonoBehaviour
 			newButton.GetComponent<Animator> ().SetTrigger ("Level_Complete");
 		}else{ 
 			DecreaseRetryCount ();
+			finishedButton.EnableAd ();
 			finishedButton.nextLevel.gameObject.SetActive (false);
 			newButton.GetComponent<Animator> ().SetTrigger ("Game_Over");
 		}

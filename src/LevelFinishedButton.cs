@@ -17,6 +17,7 @@ public class LevelFinishedButton : MonoBehaviour
 	public Button nextLevel;
 	public GameObject Ad, Replay, Timer;
 	public Text ConnectionResultMessage,ADResultMessage;
+	public string pingAddress = "8.8.8.8";
 	[HideInInspector]
 	public bool adShowResult; 
 	bool adButtonEnabled; 
@@ -25,7 +26,7 @@ public class LevelFinishedButton : MonoBehaviour
 	void Start()
 	{
 		Advertisement.Initialize ("YOUR_UNITY_ADS_GAME_ID");
-		pingMasterServer = new Ping ("8.8.8.8");
+		pingMasterServer = new Ping (pingAddress);
 	}
 
 	void Update () 

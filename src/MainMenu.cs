@@ -64,6 +64,7 @@ public class MainMenu : MonoBehaviour
 		PlayerPrefs.SetInt("ButtonClicked",-1);
 		// NextLevelMethod 3 makes GameManager load CurrentLevelToLoad.
 		PlayerPrefs.SetInt("NextLevelMethod",3);
+		PlayerPrefs.SetInt ("CurrentLevelToLoad", PlayerPrefs.GetInt ("CurrentLevelValue"));
 		StartCoroutine (WaitForAnimationTime ());
 	}
 

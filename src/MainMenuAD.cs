@@ -10,6 +10,7 @@ public class MainMenuAD : MonoBehaviour
 {
 	public Text ConnectionResultMessage,ADResultMessage;
 	public CanvasGroup canvasAD, canvasMenu;
+	public string pingAddress = "8.8.8.8";
 	bool adButtonEnable;
 	Ping pingMasterServer; 
 
@@ -18,7 +19,7 @@ public class MainMenuAD : MonoBehaviour
 		canvasAD.alpha = 0;
 		canvasAD.blocksRaycasts = false;
 		Advertisement.Initialize ("YOUR_UNITY_ADS_GAME_ID");
-		pingMasterServer = new Ping ("8.8.8.8");  
+		pingMasterServer = new Ping (pingAddress);  
 	}
 
 

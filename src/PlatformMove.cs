@@ -26,6 +26,7 @@ public class PlatformMove : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        StartCoroutine("MovePlatform");
     }
     IEnumerator MovePlatform()
     {
