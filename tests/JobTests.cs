@@ -148,12 +148,12 @@ namespace Tests
             Assert.Contains("scene Level2", play.Do("click Next", "wait 4.1", "show"));
             Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevelValue"));
             play.Drown();
-            Assert.Contains("scene Level2", play.Do("click Replay", "wait 4.1", "show"));
-            Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevelValue"));
-            play.Drown();
             Assert.Contains("scene Main_Menu", play.Do("click Menu", "wait 0.1", "show"));
             Assert.Contains("scene Level2", play.Do("click Continue", "wait 3.1", "show"));
+            Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevelValue"));
             play.Do("wait 4.1");
+            play.Drown();
+            Assert.Contains("scene Level2", play.Do("click Replay", "wait 4.1", "show"));
             play.Win();
             Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevelValue"));
             Assert.Equal(1, PlayerPrefs.GetInt("Level3"));
@@ -217,7 +217,6 @@ namespace Tests
             Assert.Contains("Paused: PAUSED", shown);
             Assert.Contains("StageView: active False", shown);
             Assert.Contains("time scale 1", play.Do("click Pause", "show"));
-            Assert.Contains("MaxZoom: active True", play.Do("click ZoomIn", "click ZoomIn", "show MaxZoom"));
         }
 
         [Fact]

@@ -38,6 +38,7 @@ namespace UnityEngine
             touching.Clear();
             StartAppWrapper.banners.Clear();
             Advertisement.isInitialized = false;
+            Advertisement.showResult = ShowResult.Finished;
             Time.time = Time.realtimeSinceStartup = 0;
             Time.timeScale = 1;
             Input.acceleration = Vector3.zero;
