@@ -8,7 +8,7 @@ namespace StartApp
     public static class StartAppWrapper
     {
         public enum BannerType { AUTOMATIC }
-        public enum BannerPosition { BOTTOM, TOP }
+        public enum BannerPosition { BOTTOM }
 
         public static List<BannerPosition> banners = new List<BannerPosition>();
 

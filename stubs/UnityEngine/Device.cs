@@ -135,14 +135,8 @@ namespace UnityEngine
 
     public class Collision
     {
-        public GameObject gameObject;
         public Transform transform;
-
-        internal Collision(Collider other)
-        {
-            gameObject = other.gameObject;
-            transform = other.transform;
-        }
+        internal Collision(Collider other) { transform = other.transform; }
     }
 
     public class Animator : Behaviour
