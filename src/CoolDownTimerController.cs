@@ -41,7 +41,7 @@ public class CoolDownTimerController : MonoBehaviour
             // Each second fill drops by fill/secondsLeft, so it reaches zero about when the timer
             // does.
             coolDownImage.fillAmount -= (coolDownImage.fillAmount / coolDown) * Time.deltaTime;
-            if (coolDownImage.fillAmount <= 0)
+            if (coolDownImage.fillAmount <= 0 || float.IsNaN(coolDownImage.fillAmount))
             {
                 coolDownImage.fillAmount = 0;
             }

@@ -20,7 +20,7 @@ public class FreezeBar: MonoBehaviour
 
 	private void OnEnable()
 	{ 
-		if (Instance == null) { 
+		if (Instance == null || Instance == this) { 
 			Instance = this;
 		}else{ 
 			Destroy(gameObject); 

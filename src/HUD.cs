@@ -14,7 +14,7 @@ public class HUD: MonoBehaviour
 
 	private void OnEnable()
 	{ 
-		if (Instance == null) { 
+		if (Instance == null || Instance == this) { 
 			Instance = this; 
 		}else{ 
 			Destroy(gameObject); 

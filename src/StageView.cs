@@ -25,7 +25,7 @@ public class StageView : MonoBehaviour
     {
         // Requires a camera tagged MainCamera in the scene.
         cameraTransform = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Transform>();
-        gameViewTransform = cameraTransform;
+        gameViewTransform = new GameObject("GameView").transform;
     }
 
     /// <summary>

@@ -164,6 +164,9 @@ namespace Tests
         {
             using var play = new Play();
             play.Level();
+            GameObject bar = Find("FreezeCanvas");
+            bar.SetActive(false);
+            bar.SetActive(true);
             play.Do("tilt 0 1", "wait 0.7", "tilt 0 0");
             float enemy = Find("Enemy").transform.position.x;
             string shown = play.Do("wait 2.5", "show FreezeCanvas", "show Score");
@@ -206,13 +209,19 @@ namespace Tests
         {
             using var play = new Play();
             play.Level();
+            GameObject camera = Find("MainCamera");
+            camera.SetActive(false);
+            camera.SetActive(true);
             play.Do("tilt 1 0", "wait 1", "tilt 0 0");
-            Assert.True(Find("MainCamera").transform.position.x > 0.2f);
+            Vector3 followed = Find("MainCamera").transform.position;
+            Assert.True(followed.x > 0.2f);
             string shown = play.Do("click StageView", "show", "show MainCamera", "show Pause");
             Assert.Contains("time scale 0", shown);
             Assert.Contains("MainCamera: active True, position (7.00, 40.00, 0.00)", shown);
             Assert.Contains("Pause: active False", shown);
-            shown = play.Do("click StageView", "click Pause", "show", "show StageView");
+            play.Do("click StageView");
+            Assert.Equal(followed, camera.transform.position);
+            shown = play.Do("click Pause", "show", "show StageView");
             Assert.Contains("time scale 0", shown);
             Assert.Contains("Paused: PAUSED", shown);
             Assert.Contains("StageView: active False", shown);
