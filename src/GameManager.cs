@@ -104,7 +104,7 @@ public class GameManager : MonoBehaviour
 		if (started) { 
 			if (!completed) { 
 				startTime -= Time.deltaTime;
-				timer.text = ("" + string.Format ("{0:0.0}", startTime)).ToString();
+				timer.text = string.Format ("{0:0.0}", startTime);
 				scoreText.text = currentScore.ToString ();
 				// The flash starts once, at 10 seconds left, and is stopped when the panel opens.
 				if (startTime <= 10f && !isFlashStarted) {

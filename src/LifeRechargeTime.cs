@@ -11,7 +11,6 @@ public class LifeRechargeTime : MonoBehaviour
 	public TimeSpan timeRemaining; 
 	DateTime recordedTimeOfDeath;
 
-	[HideInInspector]
 	void OnEnable()
 	{ 
 		Instance = this;
