@@ -11,7 +11,7 @@ public class ControlSelector : MonoBehaviour
     {
         // Defaults to 2 when nothing is saved; a value matching neither option leaves both toggles
         // untouched.
-        int controlNum = PlayerPrefs.GetInt("ControlType", 2);
+        int controlNum = PlayerPrefs.GetInt("ControlType", (int)ControlNumber.Tilt);
         if (controlNum == (int)ControlNumber.JoyStick)
         {
             if (!virtualJoystick.isOn)

@@ -30,7 +30,7 @@ public class HUD: MonoBehaviour
 	{
 		if (HUDOption == "StageView") { 
 			PauseOption.SetActive (Show);
-			if (PlayerPrefs.GetInt ("ControlType", 2) == 1) { 
+			if (PlayerPrefs.GetInt ("ControlType", (int)ControlNumber.Tilt) == (int)ControlNumber.JoyStick) { 
 				JoystickOption.SetActive (Show);
 			}
 			TimeLeftOption.SetActive(Show);
@@ -39,7 +39,7 @@ public class HUD: MonoBehaviour
 			ZoomOption.SetActive(Show);
 		}else if (HUDOption == "Pause") { 
 			StageViewOption.SetActive (Show);
-			if(PlayerPrefs.GetInt("ControlType",2) == 1){ 
+			if(PlayerPrefs.GetInt("ControlType",(int)ControlNumber.Tilt) == (int)ControlNumber.JoyStick){ 
 				JoystickOption.SetActive(Show);
 			}
 			ZoomOption.SetActive(Show);

@@ -24,7 +24,7 @@ public class PlayerMovement : MonoBehaviour
     /// <summary>
     /// 1 selects the joystick. Any other value uses the accelerometer, and 2 is the default.
     /// </summary>
-    int controlTypeSelected = 2;
+    int controlTypeSelected = (int)ControlNumber.Tilt;
     float JoyStickBallSpeedIncrease = 5f;
 
     public static PlayerMovement Instance { get; set; }
@@ -59,7 +59,7 @@ public class PlayerMovement : MonoBehaviour
             return;
         }
 
-        controlTypeSelected = PlayerPrefs.GetInt("ControlType", 2);
+        controlTypeSelected = PlayerPrefs.GetInt("ControlType", (int)ControlNumber.Tilt);
     }
 
     void Start()
@@ -79,7 +79,7 @@ public class PlayerMovement : MonoBehaviour
         // Keeps the screen awake, since tilt play involves no touches.
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
-        if (controlTypeSelected == 1)
+        if (controlTypeSelected == (int)ControlNumber.JoyStick)
         {
             // Added once at start, so changing control type mid-level keeps the boosted speed.
             moveSpeed += JoyStickBallSpeedIncrease;
@@ -91,10 +91,10 @@ public class PlayerMovement : MonoBehaviour
         // Without a joystick, the accelerometer is forced every frame, whatever the saved setting.
         if (joyStick == null)
         {
-            controlTypeSelected = 2;
+            controlTypeSelected = (int)ControlNumber.Tilt;
         }
 
-        if (controlTypeSelected == 1)
+        if (controlTypeSelected == (int)ControlNumber.JoyStick)
         {
             //  New Control mode
             MoveVector = PoolInput();
