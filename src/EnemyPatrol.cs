@@ -10,9 +10,9 @@ public class EnemyPatrol : MonoBehaviour
     public bool isFreezed;
     int currentPoint;
     /// <summary>
-    /// flag 0 walks forward through the points, 1 walks back; reaching point 0 resets it to 0.
+    /// direction 0 walks forward through the points, 1 walks back; reaching point 0 resets it to 0.
     /// </summary>
-    int flag;
+    int direction;
 
     void Start()
     {
@@ -25,14 +25,14 @@ public class EnemyPatrol : MonoBehaviour
         {            
             if(currentPoint == 0)
             {
-                flag = 0;
+                direction = 0;
             }
             // Exact position equality works because MoveTowards lands exactly on the target.
-            if (transform.position == patrolPoints[currentPoint].position && flag == 0)
+            if (transform.position == patrolPoints[currentPoint].position && direction == 0)
             {
                 currentPoint++;
             }
-            else if(flag == 1 && currentPoint>0)
+            else if(direction == 1 && currentPoint>0)
             {
                 if(transform.position == patrolPoints[currentPoint].position)
                 {
@@ -43,7 +43,7 @@ public class EnemyPatrol : MonoBehaviour
             if (currentPoint >= patrolPoints.Length)
             {
                 currentPoint = currentPoint - 1;
-                flag = 1;
+                direction = 1;
             }
 
             transform.position = Vector3.MoveTowards(transform.position, patrolPoints[currentPoint].position,

@@ -12,10 +12,10 @@ public class MultiPlatformMovement : MonoBehaviour
     public float speed = 5;
     public float pauseDuration = 5;
     private float platformTimer;
-    private bool Switch;
+    private bool returning;
     private int totalPlatform;
-    private int startPlatfromIndex;
-    private bool roundAbout;
+    private int currentPlatformIndex;
+    private bool returnStarted;
    
 
     // Start is called before the first frame update
@@ -30,27 +30,27 @@ public class MultiPlatformMovement : MonoBehaviour
     {
         // Vector3 == compares within a small tolerance, and MoveTowards lands exactly on the
         // target once it is within one step.
-        if (movingPlatforms[startPlatfromIndex].transform.position == destinationSpot[startPlatfromIndex].position && Switch == false)
+        if (movingPlatforms[currentPlatformIndex].transform.position == destinationSpot[currentPlatformIndex].position && returning == false)
         {
-            Switch = true;
+            returning = true;
             platformTimer = 0;
         }
 
-        if (movingPlatforms[startPlatfromIndex].transform.position == originSpot[startPlatfromIndex].position && Switch == true)
+        if (movingPlatforms[currentPlatformIndex].transform.position == originSpot[currentPlatformIndex].position && returning == true)
         {
-            Switch = false;
+            returning = false;
             platformTimer = 0;
         }
            
-        // Switch true means the platform waits at the destination, then heads back to its origin.
-        if (Switch == true)
+        // While returning, the platform waits at the destination, then heads back to its origin.
+        if (returning == true)
         {
             if (platformTimer >= pauseDuration)
             {
-                movingPlatforms[startPlatfromIndex].transform.position = Vector3.MoveTowards(movingPlatforms[startPlatfromIndex].transform.position, originSpot[startPlatfromIndex].position, speed * Time.deltaTime);
+                movingPlatforms[currentPlatformIndex].transform.position = Vector3.MoveTowards(movingPlatforms[currentPlatformIndex].transform.position, originSpot[currentPlatformIndex].position, speed * Time.deltaTime);
                 // Marks that the return trip began, so the platform sitting at its origin before
                 // leaving doesn't advance the index.
-                roundAbout = true;
+                returnStarted = true;
             }
             else
             {
@@ -62,7 +62,7 @@ public class MultiPlatformMovement : MonoBehaviour
             if (platformTimer >= pauseDuration)
             {
                 // At speed 5 and the default 0.02 s physics step, this moves 0.1 units per step.
-                movingPlatforms[startPlatfromIndex].transform.position = Vector3.MoveTowards(movingPlatforms[startPlatfromIndex].transform.position, destinationSpot[startPlatfromIndex].position, speed * Time.deltaTime);
+                movingPlatforms[currentPlatformIndex].transform.position = Vector3.MoveTowards(movingPlatforms[currentPlatformIndex].transform.position, destinationSpot[currentPlatformIndex].position, speed * Time.deltaTime);
 
             }
             else
@@ -71,16 +71,16 @@ public class MultiPlatformMovement : MonoBehaviour
             }
         }
         
-        if (roundAbout && movingPlatforms[startPlatfromIndex].transform.position == originSpot[startPlatfromIndex].position)
+        if (returnStarted && movingPlatforms[currentPlatformIndex].transform.position == originSpot[currentPlatformIndex].position)
         {
-            // On the next step the new platform is at its origin with Switch true, so it resets
+            // On the next step the new platform is at its origin with returning true, so it resets
             // and waits pauseDuration before leaving.
-            startPlatfromIndex ++ ;
-            roundAbout = false;
+            currentPlatformIndex ++ ;
+            returnStarted = false;
         }
-        if (startPlatfromIndex >= totalPlatform)
+        if (currentPlatformIndex >= totalPlatform)
         {
-            startPlatfromIndex = 0;
+            currentPlatformIndex = 0;
         }
        
     }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Ping-pongs through platformPoints: flag 0 walks forward and flag 1 walks back.
+/// Ping-pongs through platformPoints: direction 0 walks forward and direction 1 walks back.
 /// </summary>
 public class PlatformMove : MonoBehaviour
 {
@@ -11,7 +11,7 @@ public class PlatformMove : MonoBehaviour
     public float startingDelay;
     public float movementSpeed;
     private int currentPoint;
-    private int flag;
+    private int direction;
     public int stopPlatformIndex = -1;
     public float platformStopDuration;
     private bool Switch;
@@ -32,23 +32,23 @@ public class PlatformMove : MonoBehaviour
     {
         if (currentPoint == 0)
         {
-            flag = 0;
+            direction = 0;
         }
-        if (transform.position == platformPoints[currentPoint].position && flag == 0)
+        if (transform.position == platformPoints[currentPoint].position && direction == 0)
         {
             currentPoint += 1;
         }
         else
-        if (flag == 1 && currentPoint > 0 && transform.position == platformPoints[currentPoint].position)
+        if (direction == 1 && currentPoint > 0 && transform.position == platformPoints[currentPoint].position)
         {
             currentPoint -= 1;
         }
-        // Stepping past the last point turns back. With 3 points, index 3 becomes 2 and flag
+        // Stepping past the last point turns back. With 3 points, index 3 becomes 2 and direction
         // becomes 1.
         if (currentPoint >= platformPoints.Length)
         {
             currentPoint -= 1;
-            flag = 1;
+            direction = 1;
         }
         yield return StartCoroutine("WaitAtThisPosition");
     }
