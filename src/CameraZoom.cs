@@ -57,13 +57,13 @@ public class CameraZoom : MonoBehaviour
     }
     
     /// <summary>
-    /// Shows g for 0.3 seconds of scaled time; while timeScale is 0 it stays visible.
+    /// Shows zoomText for 0.3 seconds of scaled time; while timeScale is 0 it stays visible.
     /// </summary>
-    IEnumerator TextEnableDisable(GameObject g)
+    IEnumerator TextEnableDisable(GameObject zoomText)
     {
-        g.SetActive(true);
+        zoomText.SetActive(true);
         yield return new WaitForSeconds(0.3f);
-        g.SetActive(false);
+        zoomText.SetActive(false);
     }
 
 }

@@ -74,13 +74,13 @@ public class GameManager : MonoBehaviour
 		// Stored so the main menu's Continue can reload this scene.
 		PlayerPrefs.SetInt("LastLoadedLevel",SceneManager.GetActiveScene().buildIndex);
 		nextLevelValue = PlayerPrefs.GetInt("NextLevelMethod");
-		int checkLevelManager = PlayerPrefs.GetInt("ButtonClicked");
-		Debug.Log ("Level Manager Level number = " + checkLevelManager);
+		int buttonClicked = PlayerPrefs.GetInt("ButtonClicked");
+		Debug.Log ("Level Manager Level number = " + buttonClicked);
 		Debug.Log ("Next Level Method is = " + nextLevelValue);
 		PlayerPrefs.SetInt ("LevelViaManager",1);
 		// Picks where the level number comes from: a level-select click wins, then NextLevelMethod
 		// 2 (next), 1 (replay) or 3 (menu).
-		if (checkLevelManager == 1) { 
+		if (buttonClicked == 1) { 
 			currentLevel = PlayerPrefs.GetInt("LevelViaManagerValue");
 			// Level 1 is held as 0 here, so its save keys use the literal "1" elsewhere.
 			if (currentLevel == 1) { 

@@ -72,10 +72,10 @@ public class LevelManager : MonoBehaviour
 				level.UnLocked = 1;
 				level.isInteractable = true;
 				PlayerPrefs.SetInt ("LevelManager",int.Parse(button.levelText.text));
-				int TempValue = int.Parse (button.levelText.text);
-				TempValue--;
+				int previousLevel = int.Parse (button.levelText.text);
+				previousLevel--;
 				// Marks the level before this one, so GameManager can skip rebuilding the list.
-				PlayerPrefs.SetInt ("TimesPlayed"+TempValue, 2);
+				PlayerPrefs.SetInt ("TimesPlayed"+previousLevel, 2);
 			}
 			button.unLocked = level.UnLocked; 
 			button.GetComponent<Button> ().interactable = level.isInteractable;

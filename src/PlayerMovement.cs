@@ -97,7 +97,7 @@ public class PlayerMovement : MonoBehaviour
         if (controlTypeSelected == (int)ControlNumber.JoyStick)
         {
             //  New Control mode
-            MoveVector = PoolInput();
+            MoveVector = PollInput();
             Move();
         }
         else
@@ -118,7 +118,7 @@ public class PlayerMovement : MonoBehaviour
         rb.AddForce(MoveVector * moveSpeed);
     }
 
-    Vector3 PoolInput()
+    Vector3 PollInput()
     {
         Vector3 dir = Vector3.zero;
         dir.x = joyStick.Horizontal();

@@ -8,10 +8,10 @@ public class TimerScript : MonoBehaviour
     void Start()
     {
         // WaitForSeconds uses scaled time, so a time scale of 0 holds this wait.
-        StartCoroutine(Time());
+        StartCoroutine(Wait());
     }
 
-    IEnumerator Time()
+    IEnumerator Wait()
     {
        
         yield return new WaitForSeconds(2);
