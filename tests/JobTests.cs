@@ -12,7 +12,7 @@ namespace Tests
     public class JobTests
     {
         [Fact]
-        public void J01_MenuStartGivesThreeLivesSignsInPlaysThemeAndHidesBanner()
+        public void MenuStartGivesThreeLivesSignsInPlaysThemeAndHidesBanner()
         {
             using var play = new Play();
             play.Do("wait 0.02");
@@ -23,7 +23,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J02_PlayBreaksTheWallFadesAndOpensTheLevelSelectAfterTwoSeconds()
+        public void PlayBreaksTheWallFadesAndOpensTheLevelSelectAfterTwoSeconds()
         {
             using var play = new Play();
             string shown = play.Do("click Play", "wait 0.1", "show Wall", "show WallParticles", "show Fade", "wait 1.8", "show");
@@ -35,7 +35,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J03_LevelSelectShowsLocksAndStarsAndLoadsOnlyUnlockedLevels()
+        public void LevelSelectShowsLocksAndStarsAndLoadsOnlyUnlockedLevels()
         {
             using var play = new Play();
             Assert.Contains("2 is not interactable", play.Do("click Play", "wait 2.1", "click 2"));
@@ -49,7 +49,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J04_ALevelCountsDownScoresTokensAndWinsAtTheGoal()
+        public void ALevelCountsDownScoresTokensAndWinsAtTheGoal()
         {
             using var play = new Play();
             string shown = play.Do("click Play", "wait 2.1", "click 1", "wait 0.1", "show");
@@ -70,7 +70,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J05_TheChosenStickRollsTheBallAndTheTogglesShowTheChoice()
+        public void TheChosenStickRollsTheBallAndTheTogglesShowTheChoice()
         {
             using var play = new Play();
             Assert.Contains("Tilt: active True, position (0.00, 0.00, 0.00), on", play.Do("show Tilt"));
@@ -86,7 +86,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J06_WaterAndEnemiesKillTheBallAndEachAttemptCostsALife()
+        public void WaterAndEnemiesKillTheBallAndEachAttemptCostsALife()
         {
             using var play = new Play();
             play.Level();
@@ -104,7 +104,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J07_WithNoLivesTheAdAndRefillCountdownReplaceReplayUntilTheWaitEnds()
+        public void WithNoLivesTheAdAndRefillCountdownReplaceReplayUntilTheWaitEnds()
         {
             using var play = new Play();
             play.Level();
@@ -127,7 +127,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J08_AFinishedRewardedAdGivesThreeLives()
+        public void AFinishedRewardedAdGivesThreeLives()
         {
             using var play = new Play();
             PlayerPrefs.SetInt("RetryCount", 0);
@@ -140,7 +140,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J09_NextReplayMenuAndContinueLoadTheRightLevel()
+        public void NextReplayMenuAndContinueLoadTheRightLevel()
         {
             using var play = new Play();
             play.Level();
@@ -160,7 +160,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J10_TheFreezePickupStopsEnemiesForFiveSecondsWithItsBar()
+        public void TheFreezePickupStopsEnemiesForFiveSecondsWithItsBar()
         {
             using var play = new Play();
             play.Level();
@@ -181,7 +181,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J11_TheKeyRemovesTheGateWithParticlesAndShowsTheInvisibleWall()
+        public void TheKeyRemovesTheGateWithParticlesAndShowsTheInvisibleWall()
         {
             using var play = new Play();
             play.Level();
@@ -192,7 +192,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J12_EnemiesPlatformsAndPickupsMove()
+        public void EnemiesPlatformsAndPickupsMove()
         {
             using var play = new Play();
             play.Level();
@@ -205,7 +205,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J13_TheCameraFollowsAndStageViewAndPauseStopTime()
+        public void TheCameraFollowsAndStageViewAndPauseStopTime()
         {
             using var play = new Play();
             play.Level();
@@ -229,7 +229,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J14_EscapeAsksToQuitQuitsOnTheMenuAndGoesToTheMenuElsewhere()
+        public void EscapeAsksToQuitQuitsOnTheMenuAndGoesToTheMenuElsewhere()
         {
             using var play = new Play();
             play.Level();
@@ -244,7 +244,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J15_TheBannerShowsOnlyDuringALevel()
+        public void TheBannerShowsOnlyDuringALevel()
         {
             using var play = new Play();
             play.Level();
@@ -258,7 +258,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J16_NamedSoundsPlayUnknownOnesWarnAndTheVolumeGoesToTheMixer()
+        public void NamedSoundsPlayUnknownOnesWarnAndTheVolumeGoesToTheMixer()
         {
             using var play = new Play();
             play.Level();
@@ -276,7 +276,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J17_AchievementsAndLeaderboardScreensAreAskedFor()
+        public void AchievementsAndLeaderboardScreensAreAskedFor()
         {
             using var play = new Play();
             play.Do("click Achievements", "click Leaderboard");
@@ -285,7 +285,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J18_NextAfterTheLastLevelLoadsTheCredits()
+        public void NextAfterTheLastLevelLoadsTheCredits()
         {
             using var play = new Play();
             PlayerPrefs.SetInt("Level22", 1);
@@ -297,7 +297,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J19_CombatTextDriftsFadesAndGoes()
+        public void CombatTextDriftsFadesAndGoes()
         {
             using var play = new Play();
             play.Level();
@@ -312,7 +312,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J20_MenuExtrasWork()
+        public void MenuExtrasWork()
         {
             using var play = new Play();
             Assert.Contains("animator Radial PB Filled", play.Do("wait 0.02", "show RadialBar"));
